@@ -8,6 +8,93 @@ namespace GarteBex
 {
   #region 相关结构定义
   /// <summary>
+  /// 屏幕坐标点
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential)]
+  public struct APIPOINT
+  {
+    public int X;
+    public int Y;
+  }
+
+  /// <summary>
+  /// 矩形，Right 和 Bottom 不含在内
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential)]
+  public struct APIRECT
+  {
+    public int Left;
+    public int Top;
+    public int Right;
+    public int Bottom;
+  }
+
+  /// <summary>
+  /// GetPixel 返回的颜色值，格式为 0x00BBGGRR
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential)]
+  public struct APICOLOR
+  {
+    public uint Value;
+
+    public APICOLOR(uint lValue)
+    {
+      Value = lValue;
+    }
+
+    public APICOLOR(byte r, byte g, byte b)
+    {
+      Value = (uint)(r | (g << 8) | (b << 16));
+    }
+
+    public byte R { get { return (byte)Value; } }
+    public byte G { get { return (byte)(Value >> 8); } }
+    public byte B { get { return (byte)(Value >> 16); } }
+
+    public System.Drawing.Color ToStandardColor()
+    {
+      return System.Drawing.Color.FromArgb(R, G, B);
+    }
+
+    /// <summary>
+    /// #RRGGBB, the form FormTool's colour list parses back.
+    /// </summary>
+    public override string ToString()
+    {
+      return string.Format("#{0:X2}{1:X2}{2:X2}", R, G, B);
+    }
+  }
+
+  /// <summary>
+  /// 低级鼠标钩子（WH_MOUSE_LL）的回调参数
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential)]
+  public struct APIMSLLHOOKSTRUCT
+  {
+    public APIPOINT pt;
+    /// <summary>
+    /// 滚轮动作时高位字为滚动值
+    /// </summary>
+    public int mouseData;
+    public int flags;
+    public int time;
+    public IntPtr dwExtraInfo;
+  }
+
+  /// <summary>
+  /// 低级键盘钩子（WH_KEYBOARD_LL）的回调参数
+  /// </summary>
+  [StructLayout(LayoutKind.Sequential)]
+  public struct APIKBDLLHOOKSTRUCT
+  {
+    public int vkCode;
+    public int scanCode;
+    public int flags;
+    public int time;
+    public IntPtr dwExtraInfo;
+  }
+
+  /// <summary>
   /// 描述一个鼠标钩子事件的回调函数参数对象
   /// </summary>
   [StructLayout(LayoutKind.Sequential)]
@@ -164,6 +251,54 @@ namespace GarteBex
   #endregion
 
   #region 相关枚举型定义
+  /// <summary>
+  /// 鼠标事件标志（MOUSEEVENTF_）
+  /// </summary>
+  [Flags]
+  public enum MOUSEEVENTF : int
+  {
+    None = 0,
+    MOVE = 0x0001,
+    LEFTDOWN = 0x0002,
+    LEFTUP = 0x0004,
+    RIGHTDOWN = 0x0008,
+    RIGHTUP = 0x0010,
+    MIDDLEDOWN = 0x0020,
+    MIDDLEUP = 0x0040,
+    WHEEL = 0x0800,
+    EVENT_ALL = MOVE | LEFTDOWN | LEFTUP | RIGHTDOWN | RIGHTUP | MIDDLEDOWN | MIDDLEUP | WHEEL,
+    EVENT_NOMOVE = EVENT_ALL & ~MOVE,
+  }
+  /// <summary>
+  /// Windows 消息
+  /// </summary>
+  public enum EnumWin32Messages : int
+  {
+    WM_KEYDOWN = 0x0100,
+    WM_KEYUP = 0x0101,
+    WM_SYSKEYDOWN = 0x0104,
+    WM_SYSKEYUP = 0x0105,
+    WM_MOUSEMOVE = 0x0200,
+    WM_LBUTTONDOWN = 0x0201,
+    WM_LBUTTONUP = 0x0202,
+    WM_RBUTTONDOWN = 0x0204,
+    WM_RBUTTONUP = 0x0205,
+    WM_MBUTTONDOWN = 0x0207,
+    WM_MBUTTONUP = 0x0208,
+    WM_MOUSEWHEEL = 0x020A,
+  }
+  /// <summary>
+  /// 窗口风格（WS_）
+  /// </summary>
+  public enum EnumWindowStyles : uint
+  {
+  }
+  /// <summary>
+  /// 扩展窗口风格（WS_EX_）
+  /// </summary>
+  public enum EnumWindowExStyles : uint
+  {
+  }
   /// <summary>
   /// 定义截屏方式
   /// </summary>
@@ -442,6 +577,10 @@ namespace GarteBex
     /// </summary>
     Invoke = 64,
     /// <summary>
+    /// 运行时编译执行的代码
+    /// </summary>
+    Code = 67,
+    /// <summary>
     /// 包含文件（子脚本）
     /// </summary>
     Include = 65,
@@ -483,4 +622,60 @@ namespace GarteBex
     Sound = 103,
   }
   #endregion
+
+  /// <summary>
+  /// Windows API calls, named as on Windows.
+  /// </summary>
+  public static class Win32API
+  {
+    public const int WH_KEYBOARD_LL = 13;
+    public const int WH_MOUSE_LL = 14;
+
+    public delegate IntPtr HookProc(int nCode, IntPtr wParam, IntPtr lParam);
+
+    [DllImport("kernel32.dll")]
+    public static extern bool AttachConsole(int dwProcessId);
+    [DllImport("kernel32.dll")]
+    public static extern bool FreeConsole();
+    [DllImport("kernel32.dll", CharSet = CharSet.Auto)]
+    public static extern IntPtr GetModuleHandle(string lpModuleName);
+
+    [DllImport("user32.dll")]
+    public static extern IntPtr GetDC(IntPtr hWnd);
+    [DllImport("user32.dll")]
+    public static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+    [DllImport("gdi32.dll")]
+    public static extern uint GetPixel(IntPtr hDC, int x, int y);
+
+    [DllImport("user32.dll")]
+    public static extern IntPtr WindowFromPoint(System.Drawing.Point pt);
+    [DllImport("user32.dll", CharSet = CharSet.Auto)]
+    public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+    [DllImport("user32.dll", CharSet = CharSet.Auto)]
+    public static extern int GetWindowText(IntPtr hWnd, StringBuilder lpString, int nMaxCount);
+    [DllImport("user32.dll", CharSet = CharSet.Auto)]
+    public static extern int GetClassName(IntPtr hWnd, StringBuilder lpClassName, int nMaxCount);
+    [DllImport("user32.dll")]
+    public static extern bool GetWindowRect(IntPtr hWnd, out APIRECT lpRect);
+
+    [DllImport("user32.dll")]
+    public static extern IntPtr SetWindowsHookEx(int idHook, HookProc lpfn, IntPtr hMod, int dwThreadId);
+    [DllImport("user32.dll")]
+    public static extern IntPtr CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam);
+    [DllImport("user32.dll")]
+    public static extern bool UnhookWindowsHookEx(IntPtr hhk);
+
+    /// <summary>
+    /// The window's text, or its class name for ClassName and RealClassName.
+    /// </summary>
+    public static string GetWindowString(IntPtr hWnd, EnumWinStringType lType)
+    {
+      StringBuilder ls = new StringBuilder(256);
+      if (lType == EnumWinStringType.Text)
+        GetWindowText(hWnd, ls, ls.Capacity);
+      else
+        GetClassName(hWnd, ls, ls.Capacity);
+      return ls.ToString();
+    }
+  }
 }

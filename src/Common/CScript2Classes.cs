@@ -835,6 +835,7 @@ namespace GarteBex.Common
         i = rowStart;
       }
       Model = mps.ToArray();
+      isOk = true;
       ModelWidth -= xmin;
       ModelHeight -= ymin;
       // This shifts every point so that the model's top-left kept pixel sits at (0, 0), matching

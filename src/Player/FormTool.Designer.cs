@@ -280,6 +280,7 @@ namespace GarteBex.Player
             resources.ApplyResources(this.txtHKStopRecord, "txtHKStopRecord");
             this.txtHKStopRecord.Name = "txtHKStopRecord";
             this.txtHKStopRecord.ReadOnly = true;
+            this.txtHKStopRecord.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtHKStopRecord_KeyDown);
             // 
             // label38
             // 

@@ -274,6 +274,15 @@ namespace GarteBex.Player
                         this.txtPixelColors.Text = ps_PixelColor;
                     }
 
+                    // The window is looked up at the screen point, before the origin is
+                    // subtracted.
+                    IntPtr pv_WinHandle = Win32API.WindowFromPoint(lpPoint);
+                    if (pv_WinHandle != IntPtr.Zero)
+                    {
+                        this.txtOriginText.Text = Win32API.GetWindowString(pv_WinHandle, EnumWinStringType.Text);
+                        this.txtOriginClsName.Text = Win32API.GetWindowString(pv_WinHandle, EnumWinStringType.ClassName);
+                    }
+
                     if (this.pvoLastOrigin != null)
                     {
                         lpPoint.X -= this.pvoLastOrigin.X;
@@ -282,15 +291,6 @@ namespace GarteBex.Player
 
                     this.txtPixelX.Text = lpPoint.X.ToString();
                     this.txtPixelY.Text = lpPoint.Y.ToString();
-
-                    // This runs after the origin is subtracted, so with an origin set the window
-                    // looked up is at the relative point, not under the cursor.
-                    IntPtr pv_WinHandle = Win32API.WindowFromPoint(lpPoint);
-                    if (pv_WinHandle != IntPtr.Zero)
-                    {
-                        this.txtOriginText.Text = Win32API.GetWindowString(pv_WinHandle, EnumWinStringType.Text);
-                        this.txtOriginClsName.Text = Win32API.GetWindowString(pv_WinHandle, EnumWinStringType.ClassName);
-                    }
                 }
 
                 if (this.pvhScreenDC != IntPtr.Zero)
@@ -357,6 +357,13 @@ namespace GarteBex.Player
 
             //恢复窗体
             this.WindowState = pvlLastState;
+        }
+
+        private void txtHKStopRecord_KeyDown(object sender, KeyEventArgs e)
+        {
+            // The pressed key with its modifiers becomes the stop hot key.
+            this.txtHKStopRecord.Tag = e.KeyData;
+            this.txtHKStopRecord.Text = new System.Windows.Forms.KeysConverter().ConvertToString(e.KeyData);
         }
 
         private void btnRecord_Click(object sender, EventArgs e)
