@@ -240,10 +240,11 @@ WINBOOL GetWindowRect(HANDLE hWnd, RECT *lpRect)
     XErrorHandler old = XSetErrorHandler(ignore_error);
     if (XGetWindowAttributes(d, (Window)hWnd, &a)
         && XTranslateCoordinates(d, (Window)hWnd, DefaultRootWindow(d), 0, 0, &x, &y, &child)) {
-        lpRect->left = x;
-        lpRect->top = y;
-        lpRect->right = x + a.width;
-        lpRect->bottom = y + a.height;
+        /* The border counts, as the frame does on Windows. */
+        lpRect->left = x - a.border_width;
+        lpRect->top = y - a.border_width;
+        lpRect->right = x + a.width + a.border_width;
+        lpRect->bottom = y + a.height + a.border_width;
         ok = 1;
     }
     XSync(d, False);
