@@ -161,12 +161,14 @@ namespace Player.Tests
         public void OriginsAreSubtracted()
         {
             APIRECT lRect = Xmessage();
-            FormTool lo = Open(Script("Origin 100, 50", "Origin From \"T\" \"Xmessage\" RightBottom", "Origin From \"Nope\" \"Nothing\""));
+            FormTool lo = Open(Script("Origin 500, 300", "Origin From \"T\" \"Xmessage\" RightBottom"));
             ComboBox loOrigins = Get<ComboBox>(lo, "ctlOriginPixel");
             loOrigins.SelectedIndex = 1;
             Drag(Get<PictureBox>(lo, "picPixelCapLT"), 700, 600);
-            Assert.Equal("600", Get<TextBox>(lo, "txtPixelX").Text);
-            Assert.Equal("550", Get<TextBox>(lo, "txtPixelY").Text);
+            Assert.Equal("200", Get<TextBox>(lo, "txtPixelX").Text);
+            Assert.Equal("300", Get<TextBox>(lo, "txtPixelY").Text);
+            // The window is the one under the cursor, not at the relative point.
+            Assert.Equal("T", Get<TextBox>(lo, "txtOriginText").Text);
 
             loOrigins.SelectedIndex = 2;
             Drag(Get<PictureBox>(lo, "picPixelCapLT"), 700, 600);
