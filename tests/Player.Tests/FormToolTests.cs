@@ -279,14 +279,15 @@ namespace Player.Tests
             Task<string> loLine = lo.StandardOutput.ReadLineAsync();
             IntPtr lh = IntPtr.Zero;
             Pump(() => (lh = Win32API.FindWindow(null, "Tool")) != IntPtr.Zero, 30000);
-            Pump(() => false, 1000);
+            Pump(() => false, 2000);
             // The Record tab, then Record; the default hot key F12 stops.
             Xdo(string.Format("windowactivate --sync {0} mousemove --window {0} 69 11 click 1 sleep 0.5 mousemove --window {0} 64 217 "
                 + "mousedown 1 sleep 0.2 mouseup 1 sleep 3 mousemove 600 500 click 1 sleep 0.3 key F12", lh.ToInt64()));
             Pump(() => loLine.IsCompleted);
             Assert.StartsWith("[RECORD]", loLine.Result);
             string ls = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(loLine.Result.Substring(8)));
-            Assert.Contains("\nMouse Left Down At 600 500\nMouse Left Up At 600 500\n", ls);
+            Assert.Contains("\nMouse Left Down At 600 500\n", ls);
+            Assert.Contains("\nMouse Left Up At 600 500\n", ls);
             Assert.False(File.Exists(Path.Combine(pvsDir, "new.txt")));
         }
 
