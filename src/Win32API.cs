@@ -30,7 +30,8 @@ namespace GarteBex
   }
 
   /// <summary>
-  /// GetPixel 返回的颜色值，格式为 0x00BBGGRR
+  /// GetPixel 返回的颜色值，格式为 0x00BBGGRR; the uint constructor takes 0xRRGGBB, as scripts and
+  /// IsLike/GetSimilarColor write it, and stores it in that order.
   /// </summary>
   [StructLayout(LayoutKind.Sequential)]
   public struct APICOLOR
@@ -39,7 +40,7 @@ namespace GarteBex
 
     public APICOLOR(uint lValue)
     {
-      Value = lValue;
+      Value = Common.CScript.ReverseRGB(lValue);
     }
 
     public APICOLOR(byte r, byte g, byte b)

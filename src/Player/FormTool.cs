@@ -159,6 +159,8 @@ namespace GarteBex.Player
             //Setp 1. 取原点.
             if (this.ctlOriginPixel.SelectedIndex > 0)
                 this.pvoLastOrigin = this.pvaOrigins[this.ctlOriginPixel.SelectedIndex - 1];
+            else
+                this.pvoLastOrigin = null;
 
             //Step 2. 判断类型.
             if (lpFlag == CAPTURE_PIXELRB)

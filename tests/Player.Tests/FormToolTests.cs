@@ -174,6 +174,12 @@ namespace Player.Tests
             Drag(Get<PictureBox>(lo, "picPixelCapLT"), 700, 600);
             Assert.Equal((700 - lRect.Right).ToString(), Get<TextBox>(lo, "txtPixelX").Text);
             Assert.Equal((600 - lRect.Bottom).ToString(), Get<TextBox>(lo, "txtPixelY").Text);
+
+            // Back to the default entry: no origin is subtracted any more.
+            loOrigins.SelectedIndex = 0;
+            Drag(Get<PictureBox>(lo, "picPixelCapLT"), 700, 600);
+            Assert.Equal("700", Get<TextBox>(lo, "txtPixelX").Text);
+            Assert.Equal("600", Get<TextBox>(lo, "txtPixelY").Text);
         }
 
         [Fact]

@@ -136,7 +136,7 @@ namespace Player.Tests
             Assert.True(CPixelAction.IsSimilarColor(0x0A141Eu, 0x0A141Eu, 0));
 
             CPixelAction lo = new CPixelAction();
-            Assert.Equal(0, lo.FromText("checkpixel", "In #FF0000 #00FF00:05 At 0 0"));
+            Assert.Equal(0, lo.FromText("checkpixel", "In #FF0000 #00FF00:05 #C80000:05 At 0 0"));
             Assert.True(lo.IsLike(255, 0, 0));
             Assert.False(lo.IsLike(250, 0, 0));
             Assert.True(lo.IsLike(0, 250, 5));
@@ -144,6 +144,10 @@ namespace Player.Tests
             Assert.Equal(0x0000FFu, lo.GetSimilarColor(255, 0, 0));
             Assert.Equal(0x00FF00u, lo.GetSimilarColor(3, 252, 0));
             Assert.Equal(0xFFFFFFFFu, lo.GetSimilarColor(0, 0, 255));
+            // The uint forms take 0xRRGGBB.
+            Assert.True(lo.IsLike(0xFF0000u));
+            Assert.False(lo.IsLike(0x0000FFu));
+            Assert.Equal(0x0000C8u, lo.GetSimilarColor(0xCB0001u));
         }
 
         [Fact]
