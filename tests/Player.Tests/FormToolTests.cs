@@ -205,8 +205,8 @@ namespace Player.Tests
             FormTool lo = Open();
             TextBox loColors = Get<TextBox>(lo, "txtPixelColors");
             loColors.Text = "#00FF00";
-            // The dialog's red swatch, then OK.
-            Task loDialog = XdoWhenShown("Color", "mousemove --window %w 14 55 click 1 sleep 0.3 mousemove --window %w 37 282 click 1");
+            // Once the dialog is laid out, its red swatch, then OK.
+            Task loDialog = XdoWhenShown("Color", "sleep 0.5 mousemove --window %w 14 55 click 1 sleep 0.3 mousemove --window %w 37 282 click 1");
             Xdo("mousemove " + At(Get<Button>(lo, "btnSelColor")) + " click 1");
             Pump(() => loDialog.IsCompleted);
             Assert.True(loDialog.IsCompleted && loDialog.Exception == null, "" + loDialog.Exception);
