@@ -276,9 +276,7 @@ namespace GarteBex
   public enum EnumWin32Messages : int
   {
     WM_KEYDOWN = 0x0100,
-    WM_KEYUP = 0x0101,
     WM_SYSKEYDOWN = 0x0104,
-    WM_SYSKEYUP = 0x0105,
     WM_MOUSEMOVE = 0x0200,
     WM_LBUTTONDOWN = 0x0201,
     WM_LBUTTONUP = 0x0202,

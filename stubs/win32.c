@@ -38,11 +38,25 @@ __attribute__((constructor)) static void init(void) { XInitThreads(); }
 
 static int ignore_error(Display *d, XErrorEvent *e) { (void)d; (void)e; return 0; }
 
-/* The display for the calls from the program's threads; X errors (a window gone) are ignored. */
+/* The display for the calls from the program's threads. */
 static Display *display(void)
 {
     if (!dpy) dpy = XOpenDisplay(NULL);
     return dpy;
+}
+
+/* A call on windows holds the lock, and the X errors it causes (a window gone) are ignored. */
+static XErrorHandler begin_call(void)
+{
+    pthread_mutex_lock(&lock);
+    return XSetErrorHandler(ignore_error);
+}
+
+static void end_call(Display *d, XErrorHandler old)
+{
+    XSync(d, False);
+    XSetErrorHandler(old);
+    pthread_mutex_unlock(&lock);
 }
 
 /* kernel32: the console is already there. */
@@ -122,8 +136,7 @@ HANDLE WindowFromPoint(POINT pt)
     Display *d = display();
     Window found = 0;
     if (!d) return NULL;
-    pthread_mutex_lock(&lock);
-    XErrorHandler old = XSetErrorHandler(ignore_error);
+    XErrorHandler old = begin_call();
     unsigned int count = 0;
     Window *kids = top_levels(d, &count);
     for (unsigned int i = 0; i < count && !found; i++) {
@@ -134,9 +147,7 @@ HANDLE WindowFromPoint(POINT pt)
             found = client_of(d, kids[i]);
     }
     if (kids) XFree(kids);
-    XSync(d, False);
-    XSetErrorHandler(old);
-    pthread_mutex_unlock(&lock);
+    end_call(d, old);
     return (HANDLE)found;
 }
 
@@ -178,12 +189,9 @@ static int copy_string(Display *d, HANDLE hWnd, char *(*get)(Display *, Window),
 {
     int len = 0;
     if (!d || max <= 0) return 0;
-    pthread_mutex_lock(&lock);
-    XErrorHandler old = XSetErrorHandler(ignore_error);
+    XErrorHandler old = begin_call();
     char *s = get(d, (Window)hWnd);
-    XSync(d, False);
-    XSetErrorHandler(old);
-    pthread_mutex_unlock(&lock);
+    end_call(d, old);
     if (s) {
         len = (int)strlen(s);
         if (len > max - 1) len = max - 1;
@@ -210,8 +218,7 @@ HANDLE FindWindow(const char *lpClassName, const char *lpWindowName)
     Display *d = display();
     Window found = 0;
     if (!d) return NULL;
-    pthread_mutex_lock(&lock);
-    XErrorHandler old = XSetErrorHandler(ignore_error);
+    XErrorHandler old = begin_call();
     unsigned int count = 0;
     Window *kids = top_levels(d, &count);
     for (unsigned int i = 0; i < count && !found; i++) {
@@ -223,9 +230,7 @@ HANDLE FindWindow(const char *lpClassName, const char *lpWindowName)
         free(title);
     }
     if (kids) XFree(kids);
-    XSync(d, False);
-    XSetErrorHandler(old);
-    pthread_mutex_unlock(&lock);
+    end_call(d, old);
     return (HANDLE)found;
 }
 
@@ -236,8 +241,7 @@ WINBOOL GetWindowRect(HANDLE hWnd, RECT *lpRect)
     Window child;
     int x = 0, y = 0, ok = 0;
     if (!d || !hWnd) return 0;
-    pthread_mutex_lock(&lock);
-    XErrorHandler old = XSetErrorHandler(ignore_error);
+    XErrorHandler old = begin_call();
     if (XGetWindowAttributes(d, (Window)hWnd, &a)
         && XTranslateCoordinates(d, (Window)hWnd, DefaultRootWindow(d), 0, 0, &x, &y, &child)) {
         /* The border counts, as the frame does on Windows. */
@@ -247,9 +251,7 @@ WINBOOL GetWindowRect(HANDLE hWnd, RECT *lpRect)
         lpRect->bottom = y + a.height + a.border_width;
         ok = 1;
     }
-    XSync(d, False);
-    XSetErrorHandler(old);
-    pthread_mutex_unlock(&lock);
+    end_call(d, old);
     return ok;
 }
 
