@@ -33,6 +33,7 @@ namespace GarteBex
             gr.DrawRectangle( Pens.OrangeRed, oRect );
             oRect.Inflate( -3, -3 );
             gr.DrawRectangle( Pens.Orange, oRect );
+            gr.Dispose();
 
             BackgroundImage = oBmp;
 

@@ -1280,7 +1280,8 @@ namespace GarteBex.Common
         if (m.Groups.Count > 1)
         {
           s = m.Groups[1].Value;
-          if (s.Length > 0)
+          // An @variable is not resolved here, so it counts as a value not given.
+          if (s.Length > 0 && !s.StartsWith("@"))
           {
             WaitTimeout = int.Parse(s);
           }
@@ -1292,7 +1293,7 @@ namespace GarteBex.Common
         if (m.Groups.Count > 2)
         {
           s = m.Groups[2].Value;
-          if (s.Length > 0)
+          if (s.Length > 0 && !s.StartsWith("@"))
           {
             WaitInterval = int.Parse(s);
             if (WaitInterval < 1) WaitInterval = 1;

@@ -297,9 +297,10 @@ namespace GarteBex.Player
 
                 if (this.pvhScreenDC != IntPtr.Zero)
                 {
-                    // Releases the DC from MouseDown; the handle field still holds the old value
-                    // afterwards.
+                    // Releases the DC from MouseDown; a press that stops before taking a new one
+                    // then reads no pixel.
                     Win32API.ReleaseDC(IntPtr.Zero, this.pvhScreenDC);
+                    this.pvhScreenDC = IntPtr.Zero;
                 }
             }
         }
@@ -330,15 +331,17 @@ namespace GarteBex.Player
                 {
                     // Opened in append mode so recorded actions land after the existing script
                     // text.
-                    System.IO.StreamWriter loFile = new System.IO.StreamWriter(
-                        this.CurrentScript.FileName, true, Encoding.UTF8, 40960);
-                    loFile.NewLine = "\r\n"; //必须设定回车符
-                    foreach (CAction loItem in poRecordr.RecordedActions)
+                    using (System.IO.StreamWriter loFile = new System.IO.StreamWriter(
+                        this.CurrentScript.FileName, true, Encoding.UTF8, 40960))
                     {
-                        string ls = CScript.GetActionText(loItem);
-                        loFile.WriteLine(ls);
+                        loFile.NewLine = "\r\n"; //必须设定回车符
+                        foreach (CAction loItem in poRecordr.RecordedActions)
+                        {
+                            string ls = CScript.GetActionText(loItem);
+                            loFile.WriteLine(ls);
+                        }
+                        loFile.Close();
                     }
-                    loFile.Close();
                 }
                 catch (System.IO.IOException loError)
                 {

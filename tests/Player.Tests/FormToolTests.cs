@@ -186,15 +186,28 @@ namespace Player.Tests
         public void MissingOriginWindowShowsErrorAndStops()
         {
             FormTool lo = Open(Script("Origin From \"Nope\" \"Nothing\""));
+            Drag(Get<PictureBox>(lo, "picPixelCapLT"), 650, 550);
+            string lsColours = Get<TextBox>(lo, "txtPixelColors").Text;
+            Color lPreview = Get<Label>(lo, "labPreviewColor").BackColor;
             Get<ComboBox>(lo, "ctlOriginPixel").SelectedIndex = 1;
             Task loBox = XdoWhenShown("Error", "windowactivate --sync %w key Return");
             Drag(Get<PictureBox>(lo, "picPixelCapLT"), 700, 600);
             Pump(() => loBox.IsCompleted);
             Assert.True(loBox.IsCompleted && loBox.Exception == null);
-            Assert.Equal("", Get<TextBox>(lo, "txtPixelX").Text);
+            Assert.Equal("650", Get<TextBox>(lo, "txtPixelX").Text);
             Assert.Null(Get<COriginAction>(lo, "pvoLastOrigin"));
+
             // Windows takes the capture away for the box; Mono leaves it on the magnifier until a
-            // click there ends it.
+            // click there ends it. A press held past the next box then reads no pixel through the
+            // screen DC that the first capture released.
+            Xdo("mousemove " + At(Get<PictureBox>(lo, "picPixelCapLT")) + " click 1");
+            loBox = XdoWhenShown("Error", "windowactivate --sync %w key Return");
+            Xdo("mousemove " + At(Get<PictureBox>(lo, "picPixelCapLT")) + " mousedown 1");
+            Pump(() => loBox.IsCompleted);
+            Xdo("sleep 0.5 mousemove " + At(Get<PictureBox>(lo, "picPixelCapLT"), 2, 2) + " sleep 0.3 mouseup 1");
+            Assert.Equal(lsColours, Get<TextBox>(lo, "txtPixelColors").Text);
+            Assert.Equal(lPreview, Get<Label>(lo, "labPreviewColor").BackColor);
+
             Get<ComboBox>(lo, "ctlOriginPixel").SelectedIndex = 0;
             Xdo("mousemove " + At(Get<PictureBox>(lo, "picPixelCapLT")) + " click 1");
         }

@@ -66,6 +66,11 @@ namespace Player.Tests
             Assert.Equal("m.png", loModel.ModelFile);
             Assert.Equal("FindModel \"m.png\" InRect 0 0 100 80 By #7F8FAB #123456:1A Preload Wait 5 1000", loModel.ToText());
 
+            // A Wait clause of @variables reads as one without values.
+            CPixelAction loVar = new CPixelAction();
+            Assert.Equal(0, loVar.FromText("checkpixel", "#FF0000 At @X 2 Wait @T @I"));
+            Assert.Equal(new[] { 0, 1000 }, new[] { loVar.WaitTimeout, loVar.WaitInterval });
+
             CPixelAction loBad = new CPixelAction();
             Assert.Equal(4, loBad.FromText("checkpixel", "#FF0000 Near 1 2 Wait 5"));
             Assert.Equal(-1, loBad.WaitTimeout);
