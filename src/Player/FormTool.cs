@@ -340,7 +340,6 @@ namespace GarteBex.Player
                             string ls = CScript.GetActionText(loItem);
                             loFile.WriteLine(ls);
                         }
-                        loFile.Close();
                     }
                 }
                 catch (System.IO.IOException loError)
