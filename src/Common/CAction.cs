@@ -42,8 +42,7 @@ namespace GarteBex.Common
         /// </summary>
         public virtual string ToText()
         {
-            string ls = System.Enum.GetName(typeof(EnumActionTypes), this.Type);
-            return ls;
+            return System.Enum.GetName(typeof(EnumActionTypes), this.Type);
         }
 
         /// <summary>
@@ -52,8 +51,6 @@ namespace GarteBex.Common
         /// </summary>
         public virtual int FromText(string actionType, string actionParams)
         {
-            int ll_Ret = 0;
-            
             try
             {
                 this.Type = (EnumActionTypes)System.Enum.Parse(
@@ -64,7 +61,7 @@ namespace GarteBex.Common
                 this.Type = EnumActionTypes.None;
             }
 
-            return ll_Ret;
+            return 0;
         }
 
         object ICloneable.Clone()

@@ -45,7 +45,7 @@ namespace GarteBex.Common {
                 src += "Imports System.IO\n";
                 src += "Namespace GarteBex\n";
                 src += "    public class CodeContainer\n";
-                src += "        " + "" + Text + "\n";
+                src += "        " + Text + "\n";
                 src += "    End Class\n";
                 src += "End Namespace";
             }	// VB.
@@ -62,7 +62,7 @@ namespace GarteBex.Common {
                 src += "    public class CodeContainer {\n";
                 // The user code is pasted inside the class body, so it must consist of member
                 // declarations, not loose statements.
-                src += "        " + "" + Text + "\n";
+                src += "        " + Text + "\n";
                 src += "    }\n";
                 src += "}";
             }	// C#.
