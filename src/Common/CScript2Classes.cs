@@ -1003,15 +1003,15 @@ namespace GarteBex.Common
           }
           if (iRet == 0)
           {
-            int hexData;
+            uint hexData;
             CheckColors = new APICOLOR[cnt];
             Tolerances = new int[cnt];
             for (int i = 0; i < cnt; i++)
             {
-              hexData = int.Parse(mc[i].Groups[1].Value, System.Globalization.NumberStyles.HexNumber);
+              hexData = uint.Parse(mc[i].Groups[1].Value, System.Globalization.NumberStyles.HexNumber);
               // Script colours are written as #RRGGBB, and ReverseRGB stores them in the opposite
               // byte order used by APICOLOR.Value.
-              CheckColors[i].Value = CScript.ReverseRGB((uint)hexData);
+              CheckColors[i].Value = CScript.ReverseRGB(hexData);
               if (mc[i].Groups[2].Length > 0)
                 Tolerances[i] = int.Parse(mc[i].Groups[2].Value, System.Globalization.NumberStyles.HexNumber);
               else Tolerances[i] = 0;
