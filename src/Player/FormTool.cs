@@ -117,12 +117,12 @@ namespace GarteBex.Player
                     if ((lpIdx > 0) && (lpIdx < lpIdx2))
                     {
                         lsPixelColor = lsPixelColors.Substring(lpIdx, lpIdx2 - lpIdx);
-                        uint lsColorValue;
-                        if (UInt32.TryParse(lsPixelColor, System.Globalization.NumberStyles.HexNumber, null, out lsColorValue))
+                        uint llColorValue;
+                        if (UInt32.TryParse(lsPixelColor, System.Globalization.NumberStyles.HexNumber, null, out llColorValue))
                         {
                             // The parsed value has no alpha byte, so the top byte is forced to
                             // 0xff to keep the preview opaque.
-                            this.labPreviewColor.BackColor = Color.FromArgb((int)lsColorValue | unchecked((int)0xff000000));
+                            this.labPreviewColor.BackColor = Color.FromArgb((int)llColorValue | unchecked((int)0xff000000));
                         }
                     }
                 }
@@ -173,12 +173,11 @@ namespace GarteBex.Player
 
             if (this.pvoLastOrigin != null)
             {
-                if ((this.pvoLastOrigin != null)
-                    && (this.pvoLastOrigin.Type == EnumActionTypes.OriginFrom))
+                if (this.pvoLastOrigin.Type == EnumActionTypes.OriginFrom)
                 {
                     // An OriginFrom origin is resolved against its window on every press, so a
                     // moved window still yields current coordinates.
-                    APIPOINT lbPoint = CScript.TryGetOrigin(ref this.pvoLastOrigin);
+                    APIPOINT lpOrigin = CScript.TryGetOrigin(ref this.pvoLastOrigin);
                     if (this.pvoLastOrigin.WinHandle == IntPtr.Zero)
                     {
                         MessageBox.Show(
@@ -191,8 +190,8 @@ namespace GarteBex.Player
                         this.pvoLastOrigin = null;
                         return;
                     }
-                    pvoLastOrigin.X = lbPoint.X;
-                    pvoLastOrigin.Y = lbPoint.Y;
+                    pvoLastOrigin.X = lpOrigin.X;
+                    pvoLastOrigin.Y = lpOrigin.Y;
                 }
             }
 
@@ -278,11 +277,11 @@ namespace GarteBex.Player
 
                     // The window is looked up at the screen point, before the origin is
                     // subtracted.
-                    IntPtr pv_WinHandle = Win32API.WindowFromPoint(lpPoint);
-                    if (pv_WinHandle != IntPtr.Zero)
+                    IntPtr lhWinHandle = Win32API.WindowFromPoint(lpPoint);
+                    if (lhWinHandle != IntPtr.Zero)
                     {
-                        this.txtOriginText.Text = Win32API.GetWindowString(pv_WinHandle, EnumWinStringType.Text);
-                        this.txtOriginClsName.Text = Win32API.GetWindowString(pv_WinHandle, EnumWinStringType.ClassName);
+                        this.txtOriginText.Text = Win32API.GetWindowString(lhWinHandle, EnumWinStringType.Text);
+                        this.txtOriginClsName.Text = Win32API.GetWindowString(lhWinHandle, EnumWinStringType.ClassName);
                     }
 
                     if (this.pvoLastOrigin != null)
