@@ -17,7 +17,7 @@ using Xunit;
 namespace Player.Tests
 {
     /// <summary>
-    /// The tool window's jobs, driven by xdotool under an X display with a window manager and the
+    /// The tool window, driven by xdotool under an X display with a window manager and the
     /// Windows API stand-in (stubs/run).
     /// </summary>
     public class FormToolTests : IDisposable
