@@ -18,7 +18,8 @@ namespace GarteBex.Player
         const int CAPTURE_PIXELRB = 3;
 
         /// <summary>
-        /// Kept between captures; it is reset only when the OriginFrom window cannot be found.
+        /// Taken from the origin list on each press; null for the default entry or when the
+        /// OriginFrom window cannot be found.
         /// </summary>
         COriginAction pvoLastOrigin = null;
         List<COriginAction> pvaOrigins = new List<COriginAction>();
